@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class player : MonoBehaviour
+{
+
+    public player()
+    {
+        
+    }
+
+    public void play()
+    {
+        // Loads the game scene by name; the name must match a scene in the build settings.
+        SceneManager.LoadScene("TaterSalad");
+    }
+}
