@@ -53,10 +53,32 @@ public class CurveHands : MonoBehaviour
 
     private void SetVertices()
     {
+        // The rings of OnDrawGizmos, in the object's own space.
+        vertices = new Vector3[(lineSteps + 1) * PipeSteps];
+        for (int i = 0; i <= lineSteps; i++)
+        {
+            Vector3 pointOnLine = Bezier.GetPoint(points[0], points[1], points[2], (float)i / (float)lineSteps);
+            Vector3 direction = Bezier.GetFirstDerivative(points[0], points[1], points[2], (float)i / (float)lineSteps).normalized;
+            Vector3 rim = Vector3.Cross(direction, Vector3.up);
+            for (int v = 0; v < PipeSteps; v++)
+            {
+                vertices[i * PipeSteps + v] = (Quaternion.AngleAxis((float)v / (float)PipeSteps * 360, direction) * rim).normalized * radius + pointOnLine;
+            }
+        }
+        mesh.vertices = vertices;
     }
 
     private void SetTriangles()
     {
+        // Two triangles join each vertex and the next round its ring to the same two on the next ring.
+        triangles = new int[lineSteps * PipeSteps * 6];
+        for (int i = 0; i < lineSteps * PipeSteps; i++)
+        {
+            int a = i, b = i - i % PipeSteps + (i + 1) % PipeSteps;
+            int[] quad = { a, b, a + PipeSteps, b, b + PipeSteps, a + PipeSteps };
+            quad.CopyTo(triangles, i * 6);
+        }
+        mesh.triangles = triangles;
     }
 	
 	/// <summary>
@@ -93,8 +115,8 @@ public class CurveHands : MonoBehaviour
 
 	void OnDrawGizmos () {
 		
-		// i stops before lineSteps, so no ring is drawn at the curve's end point, t = 1.
-		for (int i = 0; i < lineSteps; i++)
+		// i runs to lineSteps, so the last ring is drawn at the curve's end point, t = 1, as in the mesh.
+		for (int i = 0; i <= lineSteps; i++)
 		{
 
 			// Use the Vector Cross Product to Get the UP from the gradient at that line segment.
