@@ -14,15 +14,15 @@ public class Pipe : MonoBehaviour
     /// </summary>
     private static int wincount = 5;
     /// <summary>
-    /// Static fields are not reset when the scene reloads, so the shipped count carries over after
-    /// a restart.
+    /// Static fields are not reset when the scene reloads, so Start sets the shipped count back to 0
+    /// for each new game.
     /// </summary>
     private static int boxesShipped = 0;
 
     // Start is called before the first frame update
     void Start()
     {
-        
+        boxesShipped = 0;
     }
 
     private void OnTriggerEnter(Collider other)

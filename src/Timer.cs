@@ -14,13 +14,14 @@ public class Timer : MonoBehaviour
     {
         timer += Time.deltaTime;
 
-        // Shows the remaining seconds unrounded, so many decimal places appear.
-        t.text = ("0:" + (timelimit - timer) + " s");
-        // The check repeats every frame after time runs out, with no stop.
+        // Shows the remaining time in whole seconds, rounded up.
+        t.text = ("0:" + Mathf.CeilToInt(timelimit - timer) + " s");
+        // Once time runs out the component stops itself, so this happens once.
         if (timer > timelimit) {
             restartButton.SetActive(true);
             t.enabled = false;
             Debug.Log("YOU LOSE");
+            enabled = false;
         }
     }
 

@@ -71,6 +71,7 @@ namespace UnityEngine
 	public static class Mathf
 	{
 		public static float Clamp01(float value) => Math.Clamp(value, 0f, 1f);
+		public static int CeilToInt(float f) => (int)MathF.Ceiling(f);
 	}
 
 	public struct Ray
