@@ -54,7 +54,9 @@ namespace UnityEngine
 		public static readonly List<GameObject> scene = new List<GameObject>();
 		public string tag = "Untagged";
 		public bool activeSelf { get; private set; } = true;
-		public Transform transform { get; private set; }
+		Transform t;
+		// As in Unity, a destroyed object's transform can't be reached.
+		public Transform transform { get => destroyed ? throw new NullReferenceException(name + " has been destroyed") : t; private set => t = value; }
 		internal List<Component> components = new List<Component>();
 		internal bool kept, asset;
 
@@ -109,11 +111,11 @@ namespace UnityEngine
 
 		internal void DestroyNow()
 		{
-			transform.children.ToList().ForEach(child => child.gameObject.DestroyNow());
+			t.children.ToList().ForEach(child => child.gameObject.DestroyNow());
 			destroyed = true;
 			components.ForEach(c => c.destroyed = true);
 			scene.Remove(this);
-			transform.Attach(null);
+			t.Attach(null);
 		}
 
 		// Sends Awake to the components that have not had it, once the object is active in a loaded scene.
