@@ -50,6 +50,10 @@ public class NoodleController : MonoBehaviour, IBeginDragHandler, IDragHandler, 
 
         UI_Element.anchoredPosition = WorldObject_ScreenPosition;
 
+        // A shipped box is destroyed with no RemoveMe, and lists itself in its last frame, so
+        // destroyed items are dropped here before any distance check.
+        items.RemoveAll(g => g == null);
+
         if (isEndLeft)
         {
             if (Input.GetKeyDown(KeyCode.Q))

@@ -180,6 +180,10 @@ public class JobTests
 		Put(green, "GREEN pipe");
 		Assert.True(green == null);
 		Assert.Equal("Shipped: 1/5", Shipped());
+		var log = new StringWriter();
+		Console.SetOut(log);
+		Run("press Q", "press E");
+		Assert.DoesNotContain("destroyed", log.ToString());
 		Put(Pack("box 1", "potato 2", "egg 1"), "RED pipe");
 		Put(Pack("box 3", "egg 2"), "BLUE pipe");
 		Put(Pack("box 4", "onion 1"), "YELLOW pipe");
