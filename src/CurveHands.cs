@@ -57,12 +57,12 @@ public class CurveHands : MonoBehaviour
         vertices = new Vector3[(lineSteps + 1) * PipeSteps];
         for (int i = 0; i <= lineSteps; i++)
         {
-            Vector3 pointOnLine = Bezier.GetPoint(points[0], points[1], points[2], (float)i / (float)lineSteps);
-            Vector3 direction = Bezier.GetFirstDerivative(points[0], points[1], points[2], (float)i / (float)lineSteps).normalized;
+            Vector3 pointOnLine = Bezier.GetPoint(points[0], points[1], points[2], (float)i / lineSteps);
+            Vector3 direction = Bezier.GetFirstDerivative(points[0], points[1], points[2], (float)i / lineSteps).normalized;
             Vector3 rim = Vector3.Cross(direction, Vector3.up);
             for (int v = 0; v < PipeSteps; v++)
             {
-                vertices[i * PipeSteps + v] = (Quaternion.AngleAxis((float)v / (float)PipeSteps * 360, direction) * rim).normalized * radius + pointOnLine;
+                vertices[i * PipeSteps + v] = (Quaternion.AngleAxis((float)v / PipeSteps * 360, direction) * rim).normalized * radius + pointOnLine;
             }
         }
         mesh.vertices = vertices;
@@ -121,10 +121,10 @@ public class CurveHands : MonoBehaviour
 
 			// Use the Vector Cross Product to Get the UP from the gradient at that line segment.
 
-			Vector3 pointOnLine = GetPoint((float)i / (float)lineSteps);
+			Vector3 pointOnLine = GetPoint((float)i / lineSteps);
 			// Crossing the tangent with up gives a sideways vector; this fails to zero when the
 			// curve points straight up.
-			Vector3 pointRim = Vector3.Cross(GetDirection((float)i / (float)lineSteps), Vector3.up) + pointOnLine;
+			Vector3 pointRim = Vector3.Cross(GetDirection((float)i / lineSteps), Vector3.up) + pointOnLine;
 
 			for (int v = 0; v < PipeSteps; v++)
 			{
@@ -132,7 +132,7 @@ public class CurveHands : MonoBehaviour
 				Vector3 pointV = (pointRim - pointOnLine);
 				// Rotating the sideways vector about the tangent traces a ring; for example
 				// PipeSteps 50 gives 7.2 degrees per step.
-				pointV = (Quaternion.AngleAxis((float)v / (float)PipeSteps * 360, GetDirection((float)i / (float)lineSteps)) * pointV).normalized;
+				pointV = (Quaternion.AngleAxis((float)v / PipeSteps * 360, GetDirection((float)i / lineSteps)) * pointV).normalized;
 				pointV *= radius;
 				Gizmos.DrawSphere(pointV  + pointOnLine, 0.1f);
 			}
