@@ -139,7 +139,6 @@ public class NoodleController : MonoBehaviour, IBeginDragHandler, IDragHandler, 
                 // armHeight is added to the hit height before flattening, but only x and z are
                 // used, so it has no effect on the angle.
                 Vector2 endpoint = new Vector2(((new Vector3(hit.point.x, hit.point.y + armHeight, hit.point.z)) - baseObject.transform.position).x, ((new Vector3(hit.point.x, hit.point.y + armHeight, hit.point.z)) - baseObject.transform.position).z);
-                Vector3 third = WorldObject.transform.position - baseObject.transform.position;
 
                 if (isEndLeft)
                 {
