@@ -3,8 +3,6 @@ using UnityEngine.SceneManagement;
 
 public class ToMenu : MonoBehaviour
 {
-    public ToMenu() { }
-
     public void menu()
     {
         // The scene name must match one in the build settings.

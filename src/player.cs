@@ -3,12 +3,6 @@ using UnityEngine.SceneManagement;
 
 public class player : MonoBehaviour
 {
-
-    public player()
-    {
-        
-    }
-
     public void play()
     {
         // Loads the game scene by name; the name must match a scene in the build settings.
