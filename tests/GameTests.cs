@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 
 // The stand-in's state is global, so the tests stay in one class and run one at a time.
-public class JobTests
+public class GameTests
 {
 	static void Load(string scene)
 	{
